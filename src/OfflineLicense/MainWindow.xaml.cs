@@ -507,6 +507,17 @@ namespace OfflineLicense
                 string guid = (ServerCombobox.SelectedItem as Server_list).Guid.ToString();
 
                 short flag = _license.DeactivateLicenseKey(guid);
+                if (flag == 1)
+                {
+                    MessageBox.Show("License deactivated successfully.");
+                    tempIndex = ServerCombobox.SelectedIndex;
+                    ServerCombobox.ItemsSource = null;
+                    CheckServers(installPath);
+                }
+                else
+                {
+                    MessageBox.Show("Error");
+                }
             }
             catch (Exception ex)
             {
@@ -580,7 +591,7 @@ namespace OfflineLicense
                 {
                     roles = Model.ExchangeRoles.ToString();
                 }
-                if (Model.ExchangeMailDomains > 0)
+                if (Model.ExchangeMailDomains != 0)
                 {
                     i += 20;
                     var myText = new TextBlock();
@@ -600,7 +611,7 @@ namespace OfflineLicense
                     Canvas.SetLeft(myText1, rightpos);
 
                     Canvas.SetTop(myText1, i);
-                    myText1.Text = mail + " Mailboxes (" + roles + " Roles)";
+                    myText1.Text = mail + " Mail Domains (" + roles + " Roles)";
                 }
               
                     
