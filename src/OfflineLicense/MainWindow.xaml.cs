@@ -45,26 +45,22 @@ namespace OfflineLicense
             string fileName = InstallPath + @"Configs\Config.xml";
             string Server_confg = "";
             string DBname_confg = "";
-            string DB_User__confg = "";
+            string DB_User_confg = "";
             string DB_Password = "";
           
-            int number = 0;
-            XmlDocument doc = new XmlDocument(); doc.Load(fileName); XmlNodeList L1elemList = doc.DocumentElement.SelectNodes("/config/database"); foreach (XmlNode L1node in L1elemList)
+            XmlDocument doc = new XmlDocument(); doc.Load(fileName); XmlNodeList databaseNodes = doc.DocumentElement.SelectNodes("/config/database"); foreach (XmlNode databaseNode in databaseNodes)
             {
-               Server_confg = L1node.SelectSingleNode("server").InnerText;
-                DBname_confg = L1node.SelectSingleNode("database").InnerText;
-                DB_User__confg = L1node.SelectSingleNode("user").InnerText;
-                DB_Password = L1node.SelectSingleNode("password").InnerText;
+               Server_confg = databaseNode.SelectSingleNode("server").InnerText;
+                DBname_confg = databaseNode.SelectSingleNode("database").InnerText;
+                DB_User_confg = databaseNode.SelectSingleNode("user").InnerText;
+                DB_Password = databaseNode.SelectSingleNode("password").InnerText;
               
             }
-            string Uninstall_DB_Password = CryptoHelper.Decrypt(DB_Password, DB_User__confg);
-            int flag = DatabaseCon.HCcon(Server_confg, DBname_confg, DB_User__confg, Uninstall_DB_Password);
+            string Decrypted_DB_Password = CryptoHelper.Decrypt(DB_Password, DB_User_confg);
+            int flag = DatabaseCon.HCcon(Server_confg, DBname_confg, DB_User_confg, Decrypted_DB_Password);
 
-            var Isdeleted = "false";
-
-            string query = "SELECT * From tblServers where IsDeleted = '" + Isdeleted + "'";
+            string query = "SELECT * From tblServers where IsDeleted = 'false'";
             DataTable dt = DatabaseCon.ReadingHCTable(query);
-            number = 0;
             Server_Combobox_list.Clear();
             for (int i = 0; i < dt.Rows.Count; i++)
             {
