@@ -99,7 +99,7 @@ namespace OfflineLicense
             {
                 CanvasDet.Children.Clear();
                 lblStatus2.Foreground = Brushes.Black;
-                txtrequest.Text = txtresponse.Text =  txtValidator.Text = txtrand.Text = txtValidator.Text = txtEmail.Text = txtKey.Text = lblStatus1.Text = lblStatus2.Text = "";
+                txtrequest.Text = txtresponse.Text =  txtValidator.Text = txtrand.Text = txtEmail.Text = txtKey.Text = lblStatus1.Text = lblStatus2.Text = "";
                 ActivUpgBtn.IsHitTestVisible = true;
                 ActivUpgBtn.Opacity = 1;
                 DeactivateBtn.IsHitTestVisible = true;
@@ -110,7 +110,7 @@ namespace OfflineLicense
                 {
                     _license = (HCAdminLib.Licensing)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A5EF13B3-FE8D-4D37-A495-DFF3915C4416")));
                     LicenseDto dto = new LicenseDto();
-                    string guid = (ServerCombobox.SelectedItem as Server_list).Guid.ToString();
+                    string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
                     dto.IsValid = (_license.CheckLicenseKey(guid) == 1);
                     dto.IsDemoLicense = _license.IsDemoLicense;
                     dto.IsDemoExpired = _license.IsDemoExpired;
@@ -136,7 +136,6 @@ namespace OfflineLicense
                     dto.LyncSites = _license.LyncSites;
                     dto.LyncUsers = _license.LyncUsers;
                     dto.IsBESEnabled = _license.IsBESEnabled;
-                    dto.BlackBerryActivations = _license.BlackBerryActivations;
                     dto.IsRentalLicense = _license.IsRentalLicense;
                     dto.IsClickAppsEnabled = _license.IsClickAppsEnabled;
                     dto.IsRBXEnabled = _license.IsRBXEnabled;
@@ -296,10 +295,10 @@ namespace OfflineLicense
             try
             {
                 _license = (HCAdminLib.Licensing)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A5EF13B3-FE8D-4D37-A495-DFF3915C4416")));
-                string guid = (ServerCombobox.SelectedItem as Server_list).Guid.ToString();
-                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName.ToString();
+                string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
+                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName;
 
-                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress.ToString();
+                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress;
                 string machineName = ServerName + ":" + ServerIP;
 
                 int rand = NextSecureInt(1000, 9999);
@@ -326,10 +325,10 @@ namespace OfflineLicense
             try
             {
                 _license = (HCAdminLib.Licensing)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A5EF13B3-FE8D-4D37-A495-DFF3915C4416")));
-                string guid = (ServerCombobox.SelectedItem as Server_list).Guid.ToString();
-                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName.ToString();
+                string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
+                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName;
 
-                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress.ToString();
+                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress;
                 string machineName = ServerName + ":" + ServerIP;
                 int rand = 0;
 
@@ -369,10 +368,10 @@ namespace OfflineLicense
             try
             {
                 _license = (HCAdminLib.Licensing)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A5EF13B3-FE8D-4D37-A495-DFF3915C4416")));
-                string guid = (ServerCombobox.SelectedItem as Server_list).Guid.ToString();
-                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName.ToString();
+                string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
+                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName;
 
-                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress.ToString();
+                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress;
                 string machineName = ServerName + ":" + ServerIP;
 
                 int rand = NextSecureInt(1000, 9999);
@@ -398,10 +397,10 @@ namespace OfflineLicense
             try
             {
                 _license = (HCAdminLib.Licensing)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A5EF13B3-FE8D-4D37-A495-DFF3915C4416")));
-                string guid = (ServerCombobox.SelectedItem as Server_list).Guid.ToString();
-                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName.ToString();
+                string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
+                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName;
 
-                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress.ToString();
+                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress;
                 string machineName = ServerName + ":" + ServerIP;
                 int rand = 0;
 
@@ -500,7 +499,7 @@ namespace OfflineLicense
             try
             {
                 _license = (HCAdminLib.Licensing)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A5EF13B3-FE8D-4D37-A495-DFF3915C4416")));
-                string guid = (ServerCombobox.SelectedItem as Server_list).Guid.ToString();
+                string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
 
                 short flag = _license.DeactivateLicenseKey(guid);
                 if (flag == 1)
