@@ -371,9 +371,6 @@ namespace OfflineLicense
                 string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
                 string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName;
 
-                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress;
-                string machineName = ServerName + ":" + ServerIP;
-
                 int rand = NextSecureInt(1000, 9999);
 
              
@@ -398,10 +395,6 @@ namespace OfflineLicense
             {
                 _license = (HCAdminLib.Licensing)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A5EF13B3-FE8D-4D37-A495-DFF3915C4416")));
                 string guid = (ServerCombobox.SelectedItem as Server_list).Guid;
-                string ServerName = (ServerCombobox.SelectedItem as Server_list).ServerName;
-
-                string ServerIP = (ServerCombobox.SelectedItem as Server_list).IpAddress;
-                string machineName = ServerName + ":" + ServerIP;
                 int rand = 0;
 
                 string query = "SELECT * From tblServers where ServerGuid = '" + EscapeSql(guid) + "'";
