@@ -4,18 +4,14 @@ using System.Collections.Generic;
 using OfflineLicense.Classes;
 using System.Runtime.InteropServices;
 using HCAdminLib;
-using System.Data.SQLite;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Microsoft.Win32;
-using System.ComponentModel;
 using System.Windows.Threading;
 using System.Windows.Input;
 using System.Xml;
 using System.Data;
 using System.Security.Cryptography;
 using HC.Common.Helpers;
-using System.Xml.Serialization;
 namespace OfflineLicense
   
 {
@@ -57,7 +53,7 @@ namespace OfflineLicense
               
             }
             string Decrypted_DB_Password = CryptoHelper.Decrypt(DB_Password, DB_User_confg);
-            int flag = DatabaseCon.HCcon(Server_confg, DBname_confg, DB_User_confg, Decrypted_DB_Password);
+            DatabaseCon.HCcon(Server_confg, DBname_confg, DB_User_confg, Decrypted_DB_Password);
 
             string query = "SELECT * From tblServers where IsDeleted = 'false'";
             DataTable dt = DatabaseCon.ReadingHCTable(query);
