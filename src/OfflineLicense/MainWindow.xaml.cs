@@ -687,14 +687,14 @@ namespace OfflineLicense
             }
             if (Model.IsDirSyncEnabled == 1)
             {
-                string adObjects = "";
+                string syncObjects = "";
                 if (Model.SyncObjects == -1)
                 {
-                    adObjects = "Unlimited";
+                    syncObjects = "Unlimited";
                 }
                 else
                 {
-                    adObjects = Model.SyncObjects.ToString();
+                    syncObjects = Model.SyncObjects.ToString();
                 }
                 i += 20;
                 var myText = new TextBlock();
@@ -714,7 +714,7 @@ namespace OfflineLicense
                 Canvas.SetLeft(myText1, rightpos);
 
                 Canvas.SetTop(myText1, i);
-                myText1.Text = adObjects;
+                myText1.Text = syncObjects;
 
 
             }
@@ -828,7 +828,7 @@ namespace OfflineLicense
             if (Model.IsSharePointEnabled == 1)
             {
                 string users = "";
-                string domains = "";
+                string sites = "";
                 if (Model.SharePointUsers == -1)
                 {
                     users = "Unlimited";
@@ -839,11 +839,11 @@ namespace OfflineLicense
                 }
                 if (Model.SharePointSites == -1)
                 {
-                    domains = "Unlimited";
+                    sites = "Unlimited";
                 }
                 else
                 {
-                    domains = Model.SharePointSites.ToString();
+                    sites = Model.SharePointSites.ToString();
                 }
                 i += 20;
                 var myText = new TextBlock();
@@ -863,13 +863,13 @@ namespace OfflineLicense
                 Canvas.SetLeft(myText1, rightpos);
 
                 Canvas.SetTop(myText1, i);
-                myText1.Text = users + " Users (" + domains + " Sites)";
+                myText1.Text = users + " Users (" + sites + " Sites)";
 
             }
             if (Model.IsDynamicsCRMEnabled == 1)
             {
                 string users = "";
-                string domains = "";
+                string sites = "";
                 if (Model.DynamicsCRMUsers == -1)
                 {
                     users = "Unlimited";
@@ -880,11 +880,11 @@ namespace OfflineLicense
                 }
                 if (Model.DynamicsCRMSites == -1)
                 {
-                    domains = "Unlimited";
+                    sites = "Unlimited";
                 }
                 else
                 {
-                    domains = Model.DynamicsCRMSites.ToString();
+                    sites = Model.DynamicsCRMSites.ToString();
                 }
                 i += 20;
                 var myText = new TextBlock();
@@ -904,7 +904,7 @@ namespace OfflineLicense
                 Canvas.SetLeft(myText1, rightpos);
 
                 Canvas.SetTop(myText1, i);
-                myText1.Text = users + " CRM Users (" + domains + " Sites)";
+                myText1.Text = users + " CRM Users (" + sites + " Sites)";
 
             }
             if (Model.WebsitesLimit != 0)
